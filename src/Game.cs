@@ -119,7 +119,7 @@ public class Game : MonoBehaviour
             GetComponent<Player>().enabled = false;
             // A click on an island toggles whether it belongs to the level; only selected islands
             // are saved.
-            if (Mouse.Phase == Mouse.MousePhase.Start)
+            if (Mouse.Phase == Mouse.CursorPhase.ClickDown)
             {
                 GameObject select = Mouse.GetSelectedObject();
                 if (select != null)
@@ -209,7 +209,8 @@ public class Game : MonoBehaviour
                 }
             }
         }
-        levelDone = true;
+        // Islands clear it again in their Update; nothing finishes while the editor is on.
+        levelDone = !editorIsAvtive;
     }
     /// <summary>
     /// Islands span from -FirstPosition to +FirstPosition on both axes; with 2.3 and 5 islands the

@@ -52,8 +52,9 @@ public static class SaveUtility
 
 	public static T LoadResources<T>(string name)
 	{
-		// The name has no extension. A missing asset gives null, and ToString then throws.
+		// The name has no extension. A missing asset gives null.
 		TextAsset json = Resources.Load (name) as TextAsset;
+		if (json == null) return default(T);
 
 		return JsonUtility.FromJson<T>(json.ToString());
 	}
