@@ -89,12 +89,16 @@ public static class Typed
         Frames(1);
     }
 
-    /// <summary>Prints each active text, island and line.</summary>
+    /// <summary>Prints each active text and input field, island and line.</summary>
     public static void Show()
     {
         foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
             Console.WriteLine(text.name + ": " + text.text);
+        }
+        foreach (var field in UnityEngine.Object.FindObjectsOfType<InputField>())
+        {
+            Console.WriteLine(field.name + ": " + field.text);
         }
         foreach (var island in UnityEngine.Object.FindObjectsOfType<ObjectInfo>())
         {

@@ -102,6 +102,7 @@ public static class Scenes
         group.lvlName = Label("GroupName", group.transform, "Easy");
         group.size = Label("GroupSize", group.transform, "5x5");
         group.star = Label("GroupProgress", group.transform, "");
+        Button("Back", groups, () => home.ShowHUD(Home.TypesHUD.Menu), "back");
 
         Transform levels = Hud(home, Home.TypesHUD.Levels);
         home.lvlButtons = new LvlInfo[20];
