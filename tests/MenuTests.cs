@@ -70,7 +70,7 @@ public class MenuTests : Scene
         Assert.Equal(level.obj.Select(o => o.index).OrderBy(i => i), Object.FindObjectsOfType<ObjectInfo>().Select(i => i.index).OrderBy(i => i));
         Run("press Back");
         Assert.True(Home.Instance != null);
-        Assert.Equal("Levels", Home.Instance.huds.Single(h => h.obj.activeSelf).name);
+        Assert.Equal("Levels", ShownHUD());
     }
 
     [Fact]

@@ -82,12 +82,12 @@ public class PlayTests : Scene
         Run("press Next");
         Assert.Equal("Level-2", Text("LevelName"));
         Run("key Escape");
-        Assert.Equal("Levels", Home.Instance.huds.Single(h => h.obj.activeSelf).name);
+        Assert.Equal("Levels", ShownHUD());
         Run("press 20");
         Solve();
         Run("press Next");
         Assert.True(Home.Instance != null);
-        Assert.Equal("Levels", Home.Instance.huds.Single(h => h.obj.activeSelf).name);
+        Assert.Equal("Levels", ShownHUD());
     }
 
     [Fact]

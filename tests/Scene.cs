@@ -44,6 +44,8 @@ public abstract class Scene : IDisposable
 
     protected static string Text(string name) => UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == name).text;
 
+    protected static string ShownHUD() => Home.Instance.huds.Single(h => h.obj.activeSelf).name;
+
     protected static bool Logged(string message) => Engine.All<LogInfo>().Any(l => l.logMessage == message);
 
     protected static string Output(Action action)
