@@ -157,6 +157,11 @@ public class DevConsole : MonoBehaviour
         }
 
         GameObject go = Instantiate(LogPref, logContainer.transform);
+        LogInfo logInfo = go.AddComponent<LogInfo>();
+        logInfo.logMessage = log;
+        logInfo.amount = 1;
+
+        logInfo.Refresh();
         float PrefHeight = go.GetComponent<Text>().preferredHeight + DistanceBetweenLog;
 
         go.GetComponent<Text>().color = logColor;
@@ -170,12 +175,6 @@ public class DevConsole : MonoBehaviour
             RectTransform rt = item.GetComponent<RectTransform>();
             rt.localPosition += additon;
         }
-
-        LogInfo logInfo = go.AddComponent<LogInfo>();
-        logInfo.logMessage = log;
-        logInfo.amount = 1;
-
-        logInfo.Refresh();
 
         logs.Add(logInfo);
 

@@ -538,13 +538,14 @@ public class Game : MonoBehaviour
     public float colorAlphaHint;
     public bool decreasing;
     /// <summary>
-    /// Draws a hint line that pulses with the shared alpha from Update; the coroutine never ends,
-    /// so the line lasts while this object exists.
+    /// Draws a hint line that pulses with the shared alpha from Update; the line belongs to the
+    /// grid, so a new grid removes it and its coroutine ends.
     /// </summary>
     private IEnumerator CreateHintLine(Vector3 posA, Vector3 posB, bool isDouble)
     {
         GameObject newHintLine = new GameObject();
         newHintLine.transform.name = "Hint";
+        newHintLine.transform.SetParent(mainObject.transform);
         newHintLine.transform.position = newHintLine.transform.position + new Vector3(0, 0, 1);
         LineRenderer newRenderer = newHintLine.AddComponent<LineRenderer>();
         newRenderer.widthMultiplier = 0.14f;
@@ -579,7 +580,7 @@ public class Game : MonoBehaviour
                 newRenderer.SetPositions(newPoints);
             }
         }
-        while (true)
+        while (newRenderer != null)
         {
             newRenderer.endColor = new Color(1, 1, 1, colorAlphaHint);
             newRenderer.startColor = new Color(1, 1, 1, colorAlphaHint);

@@ -32,12 +32,14 @@ public static class SaveUtility
 		string json = JsonUtility.ToJson(data);
 		// Writes under persistentDataPath/Resources. LoadResources reads only assets built into
 		// the game.
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path + "Resources/" + name));
 		System.IO.File.WriteAllText(Path + "Resources/" + name + ".json", json);
 	}
 
 	public static void SaveResources<T>(string name, T data, bool prettyPrint)
 	{
 		string json = JsonUtility.ToJson(data, prettyPrint);
+		System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(Path + "Resources/" + name));
 		System.IO.File.WriteAllText(Path + "Resources/" + name + ".json", json);
 	}
 

@@ -32,6 +32,7 @@ public class EditorTests : Scene
         Assert.Equal(2, Object.FindObjectsOfType<ObjectInfo>().Length);
         Drag(Island(0, 0), Island(2, 0));
         Drag(Island(0, 0), Island(2, 0));
+        Directory.Move(Levels, Levels + "-kept");
         Command("save mylevel");
         Assert.True(Logged("File 'mylevel' saved!!!"));
         Assert.True(File.Exists(Application.persistentDataPath + "/Resources/lvl/ID_mylevel.json"));
@@ -62,6 +63,8 @@ public class EditorTests : Scene
         Command("nope");
         Command("nope");
         Assert.Equal(" >>> Command 'nope' doesn't exist!!! (2)", Text("Command 'nope' doesn't exist!!!"));
+        DevConsole.instance.Print("two\nlines");
+        Assert.Equal(50f, Engine.All<LogInfo>().Single(l => l.logMessage == "Command 'nope' doesn't exist!!!").GetComponent<RectTransform>().localPosition.y);
         Command("new 5");
         Run("type n");
         Assert.Equal(" new <size>", HintBox);

@@ -15,6 +15,9 @@ public abstract class Scene : IDisposable
 {
     protected static readonly string SaveFile = Application.persistentDataPath + "/data.json";
 
+    /// <summary>The levels' folder, which a test may move aside as on a fresh install.</summary>
+    protected static readonly string Levels = Application.persistentDataPath + "/Resources/lvl";
+
     protected Scene()
     {
         Dispose();
@@ -24,7 +27,12 @@ public abstract class Scene : IDisposable
     {
         Engine.Clear();
         File.Delete(SaveFile);
-        File.Delete(Application.persistentDataPath + "/Resources/lvl/ID_mylevel.json");
+        if (Directory.Exists(Levels + "-kept"))
+        {
+            if (Directory.Exists(Levels)) Directory.Delete(Levels, true);
+            Directory.Move(Levels + "-kept", Levels);
+        }
+        File.Delete(Levels + "/ID_mylevel.json");
         PlayGamesPlatform.refuseSignIn = false;
     }
 
