@@ -260,15 +260,14 @@ public class Game : MonoBehaviour
     {
         Vector3 startPositionLevel = new Vector3(-FirstPosition, FirstPosition, 1);
         Vector3 firstPositionLevel = startPositionLevel;
-        float delta = deltaPosition;
         for (int m = 0; m < number; m++)
         {
             GameObject lineObj = new GameObject();
             lineObj.transform.SetParent(mainObject.transform);
             LineRenderer newLine = lineObj.AddComponent<LineRenderer>();
             Vector3 endPositionLevel = Vector3.zero;
-            endPositionLevel.x = firstPositionLevel.x + ((number - 1) * delta);
-            endPositionLevel.y = firstPositionLevel.y - m * delta;
+            endPositionLevel.x = firstPositionLevel.x + ((number - 1) * deltaPosition);
+            endPositionLevel.y = firstPositionLevel.y - m * deltaPosition;
             endPositionLevel.z = 1;
             newLine.widthMultiplier = 0.02f;
             newLine.SetPosition(0, startPositionLevel);
@@ -276,7 +275,7 @@ public class Game : MonoBehaviour
             newLine.numCornerVertices = 2;
             newLine.numCapVertices = 2;
             newLine.material = lineMaterial;
-            startPositionLevel.y = startPositionLevel.y - delta;
+            startPositionLevel.y = startPositionLevel.y - deltaPosition;
         }
         // Reset so the vertical lines start again from the top-left corner.
         startPositionLevel = firstPositionLevel;
@@ -287,8 +286,8 @@ public class Game : MonoBehaviour
             lineObj.transform.SetParent(mainObject.transform);
             LineRenderer newLine = lineObj.AddComponent<LineRenderer>();
             Vector3 endPositionLevel = Vector3.zero;
-            endPositionLevel.x = firstPositionLevel.x + m * delta;
-            endPositionLevel.y = firstPositionLevel.y - ((number - 1) * delta);
+            endPositionLevel.x = firstPositionLevel.x + m * deltaPosition;
+            endPositionLevel.y = firstPositionLevel.y - ((number - 1) * deltaPosition);
             endPositionLevel.z = 1;
             newLine.widthMultiplier = 0.02f;
             newLine.SetPosition(0, startPositionLevel);
@@ -296,7 +295,7 @@ public class Game : MonoBehaviour
             newLine.numCornerVertices = 2;
             newLine.numCapVertices = 2;
             newLine.material = lineMaterial;
-            startPositionLevel.x = startPositionLevel.x + delta;
+            startPositionLevel.x = startPositionLevel.x + deltaPosition;
         }
     }
     /// <summary>
@@ -467,7 +466,7 @@ public class Game : MonoBehaviour
     {
         SoundUtility.Instance.PlayClick();
         // Level names are 1-based strings; "20" is the last level of a group.
-        if (SaveManager.Instance.levelName == 20.ToString())
+        if (SaveManager.Instance.levelName == "20")
         {
             BackToMenu();
         }
@@ -501,7 +500,7 @@ public class Game : MonoBehaviour
         // Nothing is spent when the player has no hints left.
         if (SaveManager.Instance.data.AmountHints <= 0) return;
         ObjectInfo[] objectsInfo = FindObjectsOfType<ObjectInfo>();
-        List<GameConnectionInfo> hintsCorrections = new List<GameConnectionInfo>();
+        List<GameConnectionInfo> hintConnections = new List<GameConnectionInfo>();
         List<GameObject> hintObject = new List<GameObject>();
         int randomNumber;
         do
@@ -512,19 +511,19 @@ public class Game : MonoBehaviour
                 {
                     if (!hint.Value.done && !hint.Value.showHint)
                     {
-                        hintsCorrections.Add(hint.Value);
+                        hintConnections.Add(hint.Value);
                         hintObject.Add(hint.Key);
                     }
                 }
             }
             // When every connection is built or shown, no hint is given and none is spent.
-            if (hintsCorrections.Count == 0) return;
-            randomNumber = Random.Range(0, hintsCorrections.Count);
-        } while (hintsCorrections[randomNumber].connectedIsland.name == hintObject[randomNumber].name);
-        if (hintsCorrections.Count != 0)
+            if (hintConnections.Count == 0) return;
+            randomNumber = Random.Range(0, hintConnections.Count);
+        } while (hintConnections[randomNumber].connectedIsland.name == hintObject[randomNumber].name);
+        if (hintConnections.Count != 0)
         {
-            hintsCorrections[randomNumber].showHint = true;
-            StartCoroutine(CreateHintLine(hintsCorrections[randomNumber].connectedIsland.transform.position, hintObject[randomNumber].transform.position, hintsCorrections[randomNumber].doubleLine));
+            hintConnections[randomNumber].showHint = true;
+            StartCoroutine(CreateHintLine(hintConnections[randomNumber].connectedIsland.transform.position, hintObject[randomNumber].transform.position, hintConnections[randomNumber].doubleLine));
         }
         SaveManager.Instance.data.AmountHints--;
         SaveManager.Instance.SaveGameData();
