@@ -115,12 +115,11 @@ public class DevConsole : MonoBehaviour
         {
             args[i - 1] = splittedCmd[i];
         }
-        splittedCmd = args;
-        
+
         commandInputField.text = string.Empty;
         commandInputField.Select();
         commandInputField.ActivateInputField();
-        DevCommands.Instance.ExecuteCmd(Command, splittedCmd);
+        DevCommands.Instance.ExecuteCmd(Command, args);
     }
     /// <summary>
     /// The newest line sits at y = 0 and older ones are pushed up. A repeated message bumps its
@@ -136,12 +135,11 @@ public class DevConsole : MonoBehaviour
                 item.Refresh();
 
                 int index = logs.IndexOf(item);
-                LogInfo value = item;
                 logs.RemoveAt(index);
-                logs.Add(value);
+                logs.Add(item);
 
-                value.GetComponent<RectTransform>().localPosition = Vector3.zero;
-                Vector3 sum = new Vector3(0, value.GetComponent<Text>().preferredHeight + DistanceBetweenLog, 0);
+                item.GetComponent<RectTransform>().localPosition = Vector3.zero;
+                Vector3 sum = new Vector3(0, item.GetComponent<Text>().preferredHeight + DistanceBetweenLog, 0);
 
                 // Only entries newer than the old slot were below it, so only they move up by its
                 // height. The container height stays the same.
