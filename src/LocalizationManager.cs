@@ -36,8 +36,7 @@ public class LocalizationManager : MonoBehaviour
 
 	private void LoadLanguage ()
 	{
-		LocalizationSaveData loc = SaveUtility.LoadResources<LocalizationSaveData> ("Language/" + language);
-		this.localization = loc;
+		this.localization = SaveUtility.LoadResources<LocalizationSaveData> ("Language/" + language);
 
 		// The dictionary is not cleared here, so this must only run once.
 		foreach(LocalizationData data in localization.data)
@@ -66,8 +65,7 @@ public class LocalizationManager : MonoBehaviour
 		language = name;
 		SaveManager.Instance.data.language = name;
 
-		LocalizationSaveData loc = SaveUtility.LoadResources<LocalizationSaveData>("Language/" + name);
-		this.localization = loc;
+		this.localization = SaveUtility.LoadResources<LocalizationSaveData>("Language/" + name);
 		this.LanguageDict.Clear();
 
 		foreach(LocalizationData data in localization.data)
