@@ -43,11 +43,11 @@ public class HoleImage : MonoBehaviour {
 
     private IEnumerator HideAndShowScreenProcess (Action method) {
 
-        bool FirstBool = true;
+        bool shrinking = true;
         float size = MaxSize;
         transform.GetChild (0).gameObject.SetActive (true);
 
-        while (FirstBool) {
+        while (shrinking) {
 
             // Shrinking runs four times faster than growing.
             size = Mathf.Lerp (size, minSize, Time.deltaTime * speedHide *4);
@@ -57,7 +57,7 @@ public class HoleImage : MonoBehaviour {
             // Lerp only approaches minSize, so the loop stops once size is within half of minSize
             // above it. With minSize 0.2 it stops at 0.3 or below.
             if (size <= minSize + minSize * 0.5)
-                FirstBool = false;
+                shrinking = false;
 
             yield return new WaitForSeconds (0.0001f);
         }
@@ -65,16 +65,16 @@ public class HoleImage : MonoBehaviour {
         // closing is cleared before the grow starts, so a new hide may cut the reveal short.
         method ();
         closing = false;
-        bool SecondBool = true;
+        bool growing = true;
 
-        while (SecondBool) {
+        while (growing) {
 
             size = Mathf.Lerp (size, MaxSize, Time.deltaTime * speedHide);
 
             transform.localScale = new Vector3 (size, size, size);
 
             if (size >= MaxSize - minSize * 0.5)
-                SecondBool = false;
+                growing = false;
 
             yield return new WaitForSeconds (0.0001f);
         }
@@ -84,18 +84,18 @@ public class HoleImage : MonoBehaviour {
 
     private IEnumerator HideScreenProcess (Action method) {
 
-        bool FirstBool = true;
+        bool shrinking = true;
         float size = MaxSize;
         transform.GetChild (0).gameObject.SetActive (true);
 
-        while (FirstBool) {
+        while (shrinking) {
 
             size = Mathf.Lerp (size, minSize, Time.deltaTime * speedHide * 4);
 
             transform.localScale = new Vector3 (size, size, size);
 
             if (size <= minSize + minSize * 0.5)
-                FirstBool = false;
+                shrinking = false;
 
             yield return new WaitForSeconds (0.0001f);
         }
@@ -107,10 +107,10 @@ public class HoleImage : MonoBehaviour {
     private IEnumerator ShowScreenProcess () {
 
         float size = minSize;
-        bool SecondBool = true;
+        bool growing = true;
         transform.GetChild (0).gameObject.SetActive (true);
 
-        while (SecondBool) {
+        while (growing) {
 
             size = Mathf.Lerp (size, MaxSize, Time.deltaTime * speedHide);
 
@@ -119,7 +119,7 @@ public class HoleImage : MonoBehaviour {
             // Stops once size is within half of minSize below MaxSize. With MaxSize 10 and minSize
             // 0.2 it stops at 9.9.
             if (size >= MaxSize - minSize * 0.5)
-                SecondBool = false;
+                growing = false;
 
             yield return new WaitForSeconds (0.0001f);
         }
